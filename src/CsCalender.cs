@@ -83,9 +83,9 @@ namespace GenBLLayer
 			streamWriter.Write("var STR_ICONPATH = 'Calendar/img/';\n");
 
 			streamWriter.Write("\n");
-			streamWriter.Write("var re_urlCur = new RegExp('c=(\\-?\\d+)');\n");
-			streamWriter.Write("var re_urlSel = new RegExp('s=(\\-?\\d+)');\n");
-			streamWriter.Write("var re_id = new RegExp('id=(\\d+)');\n");
+			streamWriter.Write("var re_urlCur = new RegExp('c=(\\\\-?\\\\d+)');\n");
+			streamWriter.Write("var re_urlSel = new RegExp('s=(\\\\-?\\\\d+)');\n");
+			streamWriter.Write("var re_id = new RegExp('id=(\\\\d+)');\n");
 			streamWriter.Write("\n");
 			// If the URL has an s= value, it becomes the selected date as a millisecond timestamp;
 			// otherwise today is used. c= picks the month shown and falls back to the selected

@@ -265,15 +265,15 @@ namespace GenBLLayer
             streamWriter.Write("        public const string str_or = \"hoặc\";\n");
 
             streamWriter.Write("\n");
-            streamWriter.Write("        public const string str_HuongDan = \"Cách sử dụng: \n \" +\n");
-            streamWriter.Write("                                                 \" 1. Để thêm mới dữ liệu thì ta click vào nút 'thêm mới', rồi sau đó thêm dữ liệu tại các vùng nhập liệu rồi click nút 'Lưu'. \n\" +\n");
+            streamWriter.Write("        public const string str_HuongDan = \"Cách sử dụng: \\n \" +\n");
+            streamWriter.Write("                                                 \" 1. Để thêm mới dữ liệu thì ta click vào nút 'thêm mới', rồi sau đó thêm dữ liệu tại các vùng nhập liệu rồi click nút 'Lưu'. \\n\" +\n");
             streamWriter.Write("                                                 \" 2. Để sửa dữ liệu thì ta click chọn dữ liệu cần sửa rồi sau đó sửa lại dữ liệu tại các vùng nhập liệu rồi click nút 'Lưu'.\";\n");
 
-            streamWriter.Write("        public const string str_ChinhSuaDuLieu = \"Bạn đang chọn xem dữ liệu \n \" +\n");
+            streamWriter.Write("        public const string str_ChinhSuaDuLieu = \"Bạn đang chọn xem dữ liệu \\n \" +\n");
             streamWriter.Write("                                                 \" 1. Bạn có thể sửa lại dữ liệu rồi click nút lưu để sửa dữ liệu.\" +\n");
             streamWriter.Write("                                                 \" 2. Bạn có thể xóa dữ liệu bằng cách click nút xóa.\";\n");
 
-            streamWriter.Write("        public const string str_BoSungDuLieu = \"Bạn đang thêm dữ liệu \n\" +\n");
+            streamWriter.Write("        public const string str_BoSungDuLieu = \"Bạn đang thêm dữ liệu \\n\" +\n");
             streamWriter.Write("                                               \" bạn nhập dữ liệu và click nút Lưu để thêm mới dữ liệu\";\n");
             streamWriter.Write("\n");
             #endregion

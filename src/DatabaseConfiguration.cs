@@ -42,7 +42,7 @@ namespace GenBLLayer{
     
     /// <summary>
     /// Values are joined as given. For example, server S and database D with Windows security give
-    /// "server=S; database=D; Trusted_Connection=true; Connection Reset=false". A security type not
+    /// "server=S; database=D; Trusted_Connection=true". A security type not
     /// handled in the switch returns an empty string.
     /// </summary>
     public string GetConnectionString() {
@@ -51,12 +51,11 @@ namespace GenBLLayer{
       switch(_securityType) {
         case SecurityTypeEnum.WINDOWS_NT_SECURITY:
           tmpConS = "server=" + _server + "; database=" + _database +
-            "; Trusted_Connection=true; Connection Reset=false";
+            "; Trusted_Connection=true";
           break;
         case SecurityTypeEnum.SQLSERVER_SECURITY:
           tmpConS = "server=" + _server + "; database=" + _database +
-            "; user id=" + _userId + "; password=" + _password +
-            "; Connection Reset=false";
+            "; user id=" + _userId + "; password=" + _password;
           break;
       }
       return tmpConS;

@@ -69,6 +69,7 @@ namespace GenBLLayer
                 // The same database name is passed to the table query, so only that database's
                 // tables are listed.
                 SqlDataAdapter tableDataAdapter = new SqlDataAdapter(Utility.GetTableQuery(connection.Database), connection);
+                tableDataAdapter.SelectCommand.Parameters.AddWithValue("@DatabaseName", connection.Database);
                 tableDataAdapter.Fill(tableData);
                 foreach (System.Data.DataRow tableRow in tableData.Rows)
                 {
@@ -167,11 +168,12 @@ namespace GenBLLayer
                                         CsJAVASCRIPT.CreatInterfaceJS(table, targetNamespace, fileJAVASCRIPTPath, cutprefix);
                                         break;
                                 }
+                        // Clears this table's foreign-key names before the next table is written.
+                        PrVar.deleteStore();
                     }
                     //生成基础树形结构
                     CsGenTreeSYS.CreatPathSYS(targetNamespace, SYSPath);
-                    // Called once, after every table and the system files are written.
-                    PrVar.deleteStore();
+                    CsCalender.CreatCalendar(targetNamespace, CALPath);
                     
                 }
         }
@@ -185,6 +187,7 @@ namespace GenBLLayer
         {
             System.Data.DataTable columnData = new System.Data.DataTable();
             SqlDataAdapter queryDataAdapter = new SqlDataAdapter(Utility.GetColumnQuery(table.Name), connection);
+            queryDataAdapter.SelectCommand.Parameters.AddWithValue("@TableName", table.Name);
             queryDataAdapter.Fill(columnData);
             foreach (System.Data.DataRow dataRow in columnData.Rows)
             {
