@@ -27,7 +27,8 @@ namespace GenBLLayer.Tests
             Control<TextBox>(form, "txtDatabase").Text = database;
             Control<RadioButton>(form, "rdoSqlServer").Checked = true;
             Control<TextBox>(form, "txtUserId").Text = "sa";
-            Control<TextBox>(form, "txtPassword").Text = "secret";
+            // Another password than StandIn's: a refused connection string is failed at once for a while.
+            Control<TextBox>(form, "txtPassword").Text = "matkhau";
             return form;
         }
 
@@ -72,6 +73,7 @@ namespace GenBLLayer.Tests
                 watcher.Start();
                 string message = form.GenerateFiles();
                 done = true;
+                watcher.Join();
                 Assert.True(shown);
                 Assert.Contains("Cannot open database \"KhongCo\"", message);
                 Assert.Empty(Application.OpenForms.OfType<frmProcessImage>());
