@@ -390,7 +390,7 @@ namespace GenBLLayer
 			frmProcessImage progress = new frmProcessImage();
 			progress.progressBar1.Value = progress.progressBar1.Minimum;
 			progress.Show();
-			progress.Refresh();
+			Application.DoEvents();
 			try
 			{
 				Generator.Generate(configuration.GetConnectionString(), txtGrantLogin.Text, txtPrefix.Text, chkMultipleFiles.Checked,

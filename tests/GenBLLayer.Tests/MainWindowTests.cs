@@ -32,6 +32,20 @@ namespace GenBLLayer.Tests
             return form;
         }
 
+        /// <summary>
+        /// Sees the paint messages the window's thread handles; under Mono the progress window is drawn only so.
+        /// </summary>
+        private class PaintSeen : IMessageFilter
+        {
+            public bool Progress;
+
+            public bool PreFilterMessage(ref Message m)
+            {
+                Progress |= m.Msg == 0x000F && System.Windows.Forms.Control.FromHandle(m.HWnd) is frmProcessImage;
+                return false;
+            }
+        }
+
         [Fact]
         public void WindowTestsTheConnectionAndGeneratesEveryFolder()
         {
@@ -71,10 +85,14 @@ namespace GenBLLayer.Tests
                     }
                 }) { IsBackground = true };
                 watcher.Start();
+                PaintSeen painted = new PaintSeen();
+                Application.AddMessageFilter(painted);
                 string message = form.GenerateFiles();
+                Application.RemoveMessageFilter(painted);
                 done = true;
                 watcher.Join();
                 Assert.True(shown);
+                Assert.True(painted.Progress);
                 Assert.Contains("Cannot open database \"KhongCo\"", message);
                 Assert.Empty(Application.OpenForms.OfType<frmProcessImage>());
                 Assert.Equal("The connection to KhongCo could not be opened.", form.TestConnectionMessage());
