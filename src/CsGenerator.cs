@@ -26,8 +26,8 @@ namespace GenBLLayer
         /// </summary>
         public static int _CutPrefix = 0;
         /// <summary>
-        /// Position counter for the parameterised constructor; it counts every column, including
-        /// skipped identity and row-guid columns, so it can be compared with table.Columns.Count.
+        /// Position counter for the parameterised constructor; it counts only the columns that
+        /// become arguments, so it can be compared with their number.
         /// </summary>
         public static int ColumnIndex;
         /// <summary>
@@ -52,12 +52,13 @@ namespace GenBLLayer
             streamWriter.WriteLine("//-----------------------------------------------------------------");
             streamWriter.WriteLine("using System;");
             streamWriter.WriteLine("using System.Data;");
-            // The using line has to match the provider, because the generated body uses SqlCommand
-            // or OleDbCommand depending on the same flag.
+            // The using lines have to match the provider, because the generated body uses
+            // SqlCommand or OleDbCommand depending on the same flag. Query mode imports both, as its
+            // Hidden, STT, list and foreign-key methods still use SqlCommand.
             if (Utility.MSsql)
                 streamWriter.WriteLine("using System.Data.SqlClient;");
             else
-                streamWriter.WriteLine("using System.Data.OleDb;");
+                streamWriter.WriteLine("using System.Data.OleDb;\nusing System.Data.SqlClient;");
             streamWriter.WriteLine("using System.Collections.Generic;");
             streamWriter.WriteLine("using System.Text;");
             streamWriter.WriteLine("namespace " + targetNamespace + " {");
@@ -68,11 +69,16 @@ namespace GenBLLayer
 
             // CreatPro writes the members and the closing braces of the class and namespace opened
             // here.
-            CreatPro(table, streamWriter);
-            streamWriter.Flush();
-            // Close also releases the file handle; if CreatPro throws, this line is not reached
-            // and the file stays open and partly written.
-            streamWriter.Close();
+            try
+            {
+                CreatPro(table, FileName, streamWriter);
+                streamWriter.Flush();
+            }
+            finally
+            {
+                // Close also releases the file handle, even when CreatPro throws.
+                streamWriter.Close();
+            }
 
         }
 
@@ -119,9 +125,15 @@ using Microsoft.Practices.EnterpriseLibrary.Data;".Replace("\r\n", "\n"));
             #endregion
 
             // The members are written by the same routine for both header styles.
-            CreatPro(table, streamWriter);
-            streamWriter.Flush();
-            streamWriter.Close();
+            try
+            {
+                CreatPro(table, FileName, streamWriter);
+                streamWriter.Flush();
+            }
+            finally
+            {
+                streamWriter.Close();
+            }
         }
 
 
@@ -129,14 +141,20 @@ using Microsoft.Practices.EnterpriseLibrary.Data;".Replace("\r\n", "\n"));
         /// <summary>
         /// Writes the body of the generated class: query or procedure-name constants, field-name
         /// constants, backing fields, properties, constructors and the data methods, then closes
-        /// the class and namespace. The names used inside come from table.Name, while the file name
-        /// comes from ProgrammaticAlias.
+        /// the class and namespace. The names used inside come from table.Name, while the file and
+        /// class name, which the constructors take, comes from ProgrammaticAlias.
         /// </summary>
-        private static void CreatPro(Table table, StreamWriter streamWriter)
+        private static void CreatPro(Table table, string className, StreamWriter streamWriter)
         {
             // Uses table.Name and the shared _CutPrefix; a name shorter than the prefix makes
             // Substring throw.
             string TableName = table.Name.Substring(_CutPrefix);
+            // Identity and row-guid columns take no constructor argument and no INSERT or SET
+            // value, so those lists end at the last of the other columns.
+            int included = 0;
+            foreach (Column column in table.Columns)
+                if (!column.IsIdentity && !column.IsRowGuidCol)
+                    included += 1;
 
             // Stored-procedure mode only writes procedure names; the procedures themselves must
             // exist in the database under exactly these names.
@@ -169,16 +187,16 @@ using Microsoft.Practices.EnterpriseLibrary.Data;".Replace("\r\n", "\n"));
 
                 // The INSERT lists no column names, so the values must appear in the table's own
                 // column order.
-                string stQuery = "protected const string st_" + TableName + "_Insert =\"INSERT INTO " + TableName + " VALUES(";
+                string stQuery = "protected const string st_" + TableName + "_Insert =\"INSERT INTO " + table.Name + " VALUES(";
                 foreach (Column column in table.Columns)
                 {
                     // Identity and row-guid columns are left out because the database fills them.
                     if (!column.IsIdentity && !column.IsRowGuidCol)
                     {
                         count += 1;
-                        // A comma is added unless this column is the last one of the whole table;
-                        // count only increases for included columns.
-                        if (table.Columns.Count != count)
+                        // A comma is added unless this column is the last included one; count
+                        // only increases for included columns.
+                        if (included != count)
                             stQuery = stQuery + '@' + column.Name + ",";
                         else
                             stQuery = stQuery + '@' + column.Name;
@@ -195,7 +213,7 @@ using Microsoft.Practices.EnterpriseLibrary.Data;".Replace("\r\n", "\n"));
                     if (!column.IsIdentity && !column.IsRowGuidCol)
                     {
                         count += 1;
-                        if (table.Columns.Count != count)
+                        if (included != count)
                             stQuery_Update = stQuery_Update + column.Name + "=@" + column.Name + ",";
                         else
                             stQuery_Update = stQuery_Update + column.Name + "=@" + column.Name;
@@ -204,10 +222,10 @@ using Microsoft.Practices.EnterpriseLibrary.Data;".Replace("\r\n", "\n"));
                 // The key condition goes after the SET list, so in the generated parameter list
                 // the key markers come last.
                 stQuery_Update = stQuery_Update + " WHERE ";
-                // Each key column is appended with no separator between them.
+                // The key columns are joined with AND.
                 foreach (Column column in table.PrimaryKeys)
                 {
-                    stQuery_Update = stQuery_Update + column.Name + "=@" + column.Name;
+                    stQuery_Update = stQuery_Update + (table.PrimaryKeys.IndexOf(column) == 0 ? "" : " AND ") + column.Name + "=@" + column.Name;
                 }
                 stQuery_Update = stQuery_Update + "\";\n";
                 streamWriter.Write("\t\t" + stQuery_Update);
@@ -218,20 +236,20 @@ using Microsoft.Practices.EnterpriseLibrary.Data;".Replace("\r\n", "\n"));
                 string stQuery_Delete = "protected const string st_" + TableName + "_Delete =\"DELETE * FROM " + table.Name + " WHERE ";
                 foreach (Column column in table.PrimaryKeys)
                 {
-                    stQuery_Delete = stQuery_Delete + column.Name + "=@" + column.Name;
+                    stQuery_Delete = stQuery_Delete + (table.PrimaryKeys.IndexOf(column) == 0 ? "" : " AND ") + column.Name + "=@" + column.Name;
                 }
                 stQuery_Delete = stQuery_Delete + "\";\n";
                 streamWriter.Write("\t\t" + stQuery_Delete);
                 //---------------------------------------------
                 streamWriter.Write("\t\tprotected const string st_" + TableName +
-                    "_SelectAll = \"SELECT * FROM " + TableName + "\";\n");
+                    "_SelectAll = \"SELECT * FROM " + table.Name + "\";\n");
                 //---------------------------------------------
                 count = 0;
                 // The key markers here are what the generated getDataTable_My(key) fills.
                 string stQuery_SelectByID = "protected const string st_" + TableName + "_SelectByID =\"SELECT * FROM " + table.Name + " WHERE ";
                 foreach (Column column in table.PrimaryKeys)
                 {
-                    stQuery_SelectByID = stQuery_SelectByID + column.Name + "=@" + column.Name;
+                    stQuery_SelectByID = stQuery_SelectByID + (table.PrimaryKeys.IndexOf(column) == 0 ? "" : " AND ") + column.Name + "=@" + column.Name;
                 }
                 stQuery_SelectByID = stQuery_SelectByID + "\";\n";
                 streamWriter.Write("\t\t" + stQuery_SelectByID);
@@ -244,61 +262,55 @@ using Microsoft.Practices.EnterpriseLibrary.Data;".Replace("\r\n", "\n"));
             //---------------------------------------------
             streamWriter.Write("\t\t//Các tên filed của table.\n");
             // Public fields holding each column name, so callers can refer to columns without
-            // literal strings; identity and row-guid columns get none.
+            // literal strings; identity and row-guid columns get them too, as the page reads them.
             foreach (Column column in table.Columns)
             {
-                if (!column.IsIdentity && !column.IsRowGuidCol)
-                    streamWriter.Write("\t\tpublic string fn_" + column.Name + " = " + "\"" + column.Name + "\";\n");
+                streamWriter.Write("\t\tpublic string fn_" + column.Name + " = " + "\"" + column.Name + "\";\n");
             }
             //---------------------------------------------
             streamWriter.Write("\t\t//Các filed của table.\n");
             // Key columns get a second field with a _find suffix that holds the key value used to
-            // locate the row, so the key field itself can receive a new value.
+            // locate the row, so the key field itself can receive a new value. Identity and
+            // row-guid columns get fields and properties too, since the update, delete and page
+            // code use them.
             foreach (Column column in table.Columns)
             {
-                if (!column.IsIdentity && !column.IsRowGuidCol)
-                {
-                    if (table.PrimaryKeys.Contains(column))
-                        streamWriter.Write("\t\tprivate " + Utility.CreateMethodParameter(column) + "_find;\n");
-                    // Utility.CreateMethodParameter supplies both the type and the field name for
-                    // the declaration.
-                    streamWriter.Write("\t\tprivate " + Utility.CreateMethodParameter(column) + ";\n");
-                }
+                if (table.PrimaryKeys.Contains(column))
+                    streamWriter.Write("\t\tprivate " + Utility.CreateMethodParameter(column) + "_find;\n");
+                // Utility.CreateMethodParameter supplies both the type and the field name for
+                // the declaration.
+                streamWriter.Write("\t\tprivate " + Utility.CreateMethodParameter(column) + ";\n");
             }
             //---------------------------------------------
             foreach (Column column in table.Columns)
             {
-                if (!column.IsIdentity && !column.IsRowGuidCol)
+                // The _find property is written before the normal property, matching the field
+                // order above.
+                if (table.PrimaryKeys.Contains(column))
                 {
-                    // The _find property is written before the normal property, matching the field
-                    // order above.
-                    if (table.PrimaryKeys.Contains(column))
-                    {
-                        streamWriter.WriteLine("\t\t//Thuộc tính " + column.Name + "_find");
-                        streamWriter.Write("\t\tpublic " + Utility.GetDataTypeCol(column) + " ");
-                        streamWriter.Write(column.Name + "_find\n\t\t{\n");
-                        // The property reads and writes the field named by
-                        // Utility.CreateParameterByColumd, which must match the name produced by
-                        // CreateMethodParameter for the declaration above.
-                        streamWriter.WriteLine("\t\t\tget{return this." + Utility.CreateParameterByColumd(column) + "_find;}");
-                        streamWriter.WriteLine("\t\t\tset{this." + Utility.CreateParameterByColumd(column) + "_find = value;}");
-                        streamWriter.Write("\t\t}\n");
-                    }
-                    streamWriter.WriteLine("\t\t//Thuộc tính " + column.Name);
+                    streamWriter.WriteLine("\t\t//Thuộc tính " + column.Name + "_find");
                     streamWriter.Write("\t\tpublic " + Utility.GetDataTypeCol(column) + " ");
-                    streamWriter.Write(column.Name + "\n\t\t{\n");
-                    streamWriter.WriteLine("\t\t\tget{return this." + Utility.CreateParameterByColumd(column) + ";}");
-                    streamWriter.WriteLine("\t\t\tset{this." + Utility.CreateParameterByColumd(column) + " = value;}");
+                    streamWriter.Write(column.Name + "_find\n\t\t{\n");
+                    // The property reads and writes the field named by
+                    // Utility.CreateParameterByColumd, which must match the name produced by
+                    // CreateMethodParameter for the declaration above.
+                    streamWriter.WriteLine("\t\t\tget{return this." + Utility.CreateParameterByColumd(column) + "_find;}");
+                    streamWriter.WriteLine("\t\t\tset{this." + Utility.CreateParameterByColumd(column) + "_find = value;}");
                     streamWriter.Write("\t\t}\n");
                 }
+                streamWriter.WriteLine("\t\t//Thuộc tính " + column.Name);
+                streamWriter.Write("\t\tpublic " + Utility.GetDataTypeCol(column) + " ");
+                streamWriter.Write(column.Name + "\n\t\t{\n");
+                streamWriter.WriteLine("\t\t\tget{return this." + Utility.CreateParameterByColumd(column) + ";}");
+                streamWriter.WriteLine("\t\t\tset{this." + Utility.CreateParameterByColumd(column) + " = value;}");
+                streamWriter.Write("\t\t}\n");
             }
             //---------------------------------------------		
             streamWriter.Write("\t\t/// <summary>\n");
             streamWriter.Write("\t\t/// Hàm khởi tạo không có tham số.\n");
             streamWriter.Write("\t\t/// </summary>\n");
-            // The class name here is built from table.Name, while the file name comes from the
-            // alias.
-            streamWriter.Write("\t\tpublic Cls_" + TableName + "()\n\t\t{\n");
+            // The constructors take the class name that the header declared from the alias.
+            streamWriter.Write("\t\tpublic " + className + "()\n\t\t{\n");
             //--------------------------- 
             streamWriter.WriteLine("\t\t\ttry");
             streamWriter.WriteLine("\t\t\t{");
@@ -313,20 +325,20 @@ using Microsoft.Practices.EnterpriseLibrary.Data;".Replace("\r\n", "\n"));
             streamWriter.Write("\t\t/// Hàm khởi tạo có  tham số.\n");
             streamWriter.Write("\t\t/// </summary>\n");
             // Constructor with one argument per non-identity, non-row-guid column, in table order.
-            streamWriter.Write("\t\tpublic Cls_" + TableName + "(");
+            streamWriter.Write("\t\tpublic " + className + "(");
             // Reset before counting because the field is static and keeps its value between
             // tables.
             ColumnIndex = 0;
             foreach (Column column in table.Columns)
             {
-                // Counted before the skip test, so the last-column check refers to the last column
-                // of the full table.
-                ColumnIndex = ColumnIndex + 1;
                 if (!column.IsIdentity && !column.IsRowGuidCol)
                 {
+                    // Counted after the skip test, so the last-column check refers to the last
+                    // included column.
+                    ColumnIndex = ColumnIndex + 1;
                     // Only the last column is written without a trailing ", ". Example with 3
                     // columns: the first two are written with ", " and the third closes the list.
-                    if (ColumnIndex == table.Columns.Count)
+                    if (ColumnIndex == included)
                     {
                         // DateTime keeps its case; other type names are lowered so names such as
                         // "Int32" or "String" become "int32" or "string".
@@ -359,8 +371,8 @@ using Microsoft.Practices.EnterpriseLibrary.Data;".Replace("\r\n", "\n"));
             }
             streamWriter.WriteLine("\t\t}");
             #region getDataTable
-            // Stored-procedure mode adds getDataTable_My_Key, which calls the _SelectAll_Key
-            // procedure.
+            // getDataTable_My_Key calls the _SelectAll_Key procedure in stored-procedure mode and
+            // runs the SELECT * constant in query mode.
             if (Utility.MSsql)
             {
                 streamWriter.WriteLine("\t\t/// <summary>");
@@ -399,7 +411,7 @@ using Microsoft.Practices.EnterpriseLibrary.Data;".Replace("\r\n", "\n"));
                 streamWriter.WriteLine("\t\t/// <param name=\"ID\">ID</param>");
                 streamWriter.WriteLine("\t\t/// <returns></returns>");
                 // In query mode this method runs the SELECT * constant.
-                streamWriter.WriteLine("\t\tpublic DataTable getDataTable_My()");
+                streamWriter.WriteLine("\t\tpublic DataTable getDataTable_My_Key()");
                 streamWriter.WriteLine("\t\t{");
                 streamWriter.WriteLine("\t\t\ttry");
                 streamWriter.WriteLine("\t\t\t{");
@@ -555,9 +567,9 @@ using Microsoft.Practices.EnterpriseLibrary.Data;".Replace("\r\n", "\n"));
                     streamWriter.WriteLine("\t\t/// <param name=\"ID\">ID</param>");
                     streamWriter.WriteLine("\t\t/// <returns></returns>");
                     string strQuery_ByID = "\t\tpublic DataTable getDataTable_My(";
-                    // In query mode the key arguments are joined with no separator between them.
+                    // As in stored-procedure mode, a comma goes before every key but the first.
                     foreach (Column column in table.PrimaryKeys)
-                        strQuery_ByID = strQuery_ByID + Utility.GetDataTypeCol(column) + " key_" + column.Name;
+                        strQuery_ByID = strQuery_ByID + PrVar.f_SpavePara(table.PrimaryKeys.IndexOf(column)) + Utility.GetDataTypeCol(column) + " key_" + column.Name;
                     strQuery_ByID = strQuery_ByID + ")";
                     streamWriter.WriteLine(strQuery_ByID);
                     streamWriter.WriteLine("\t\t{");
@@ -670,10 +682,12 @@ using Microsoft.Practices.EnterpriseLibrary.Data;".Replace("\r\n", "\n"));
                     streamWriter.WriteLine("\t\t\t\tSqlCommand sqlComm = new SqlCommand(st_" + TableName + "_Insert, Library.AccessDB.kn.conn);");
                     streamWriter.WriteLine("\t\t\t\tsqlComm.CommandType = CommandType.StoredProcedure;");
                     streamWriter.WriteLine("\t\t\t\t//");
-                    // Every column of the table is bound here, including identity and row-guid
-                    // columns.
+                    // Every column of the table is bound here but identity and row-guid columns,
+                    // which the database fills.
                     foreach (Column column in table.Columns)
                     {
+                        if (column.IsIdentity || column.IsRowGuidCol)
+                            continue;
                         // A DateTime still at default(DateTime), year 1, is sent as DBNull so an
                         // unset date is stored as NULL.
                         if (Utility.GetDBTypeCol(column) == "DateTime")
@@ -721,9 +735,12 @@ using Microsoft.Practices.EnterpriseLibrary.Data;".Replace("\r\n", "\n"));
                     streamWriter.WriteLine("\t\t\t\tsqlComm.CommandType = CommandType.Text;");
                     streamWriter.WriteLine("\t\t\t\t//");
                     // Binding by position: the order of these Add calls is what the provider
-                    // matches to the markers in the INSERT text.
+                    // matches to the markers in the INSERT text, which leaves out identity and
+                    // row-guid columns.
                     foreach (Column column in table.Columns)
                     {
+                        if (column.IsIdentity || column.IsRowGuidCol)
+                            continue;
                         if (Utility.GetDBTypeCol(column) == "DateTime")
                         {
                             streamWriter.WriteLine("\t\t\t\t//" + column.Name);

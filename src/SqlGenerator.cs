@@ -46,8 +46,8 @@ namespace GenBLLayer
         }
 
         /// <summary>
-        /// _Insert takes every column, as the class binds them all, and inserts all but the
-        /// identity and computed columns.
+        /// _Insert takes every column but the identity and row-guid ones, which the database fills
+        /// and the class does not bind, and inserts all but the computed columns.
         /// </summary>
         internal static void CreateInsertStoredProcedure(Table table, string grantLoginName, string storedProcedurePrefix, string path, bool createMultipleFiles, int cutPrefix)
         {
@@ -56,6 +56,8 @@ namespace GenBLLayer
             List<string> values = new List<string>();
             foreach (Column column in table.Columns)
             {
+                if (column.IsIdentity || column.IsRowGuidCol)
+                    continue;
                 parameters.Add(Declare(column.Name, column));
                 if (!column.IsIdentity && !column.IsComputed)
                 {

@@ -83,11 +83,13 @@ namespace GenBLLayer.Tests
             Assert.Contains("Parameters.Add(\"@MaNhanVien_find\", SqlDbType.NVarChar)", nhanVien);
             Assert.Contains("Parameters.Add(\"@NoiDung\", SqlDbType.NText)", nhanVien);
             Assert.Contains("setListPhongBan();", File.ReadAllText(Path.Combine(output, "ASPNET", "NhanVien.cs")));
-            // The identity column is bound but, unlike the others, is no constructor argument.
+            // The identity key is bound to find the row but, unlike the others, is no constructor
+            // argument; the class named after the table's alias compiles like the others.
             string tinTuc = File.ReadAllText(Path.Combine(output, "Business", "Cls_BanTin.cs"));
             Assert.Contains("Parameters.Add(\"@IdTin\", SqlDbType.Int)", tinTuc);
             Assert.Contains("string p_TieuDe", tinTuc);
             Assert.DoesNotContain("p_IdTin", tinTuc);
+            Assert.Empty(Work.Compile(Directory.GetFiles(Path.Combine(output, "Business")).Concat(new[] { Path.Combine(output, "SYSTEM", "AccessDB.cs") }).ToArray()));
         }
 
         [Fact]

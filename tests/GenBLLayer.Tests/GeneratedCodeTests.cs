@@ -14,7 +14,7 @@ namespace GenBLLayer.Tests
 
         /// <summary>
         /// A list table as Generator would read it: text key, foreign key, datetime, int, decimal,
-        /// STT and Hidden.
+        /// STT, Hidden and a trailing identity column.
         /// </summary>
         private static Table HocVien()
         {
@@ -25,6 +25,9 @@ namespace GenBLLayer.Tests
             table.Columns.Add(NewColumn("PhongBan", "nvarchar", "50", "", ""));
             table.Columns.Add(NewColumn("STT", "int", "4", "10", "0"));
             table.Columns.Add(NewColumn("Hidden", "bit", "1", "", ""));
+            Column identity = NewColumn("So", "int", "4", "10", "0");
+            identity.IsIdentity = true;
+            table.Columns.Add(identity);
             table.PrimaryKeys.Add(table.Columns[0]);
             table.ForeignKeys.Add("FK_HocVien_PhongBan", new ArrayList { table.Columns[3] });
             return table;
@@ -55,6 +58,46 @@ namespace GenBLLayer.Tests
             Assert.Contains("\t@Diem decimal(5,2),\n", script);
             Assert.Contains("\t@HocVien_find nvarchar(20),\n", script);
             Assert.Contains("GRANT EXECUTE ON [dbo].[st_HocVien_Insert] TO [webuser]", script);
+            Assert.Contains("public Cls_HocVien(string p_HocVien, DateTime p_NgaySinh, decimal p_Diem, string p_PhongBan, int p_STT, bool p_Hidden)", code);
+        }
+
+        [Fact]
+        public void QueryModeClassWritesStatementsOnTheTableAndOneMethodPerSignature()
+        {
+            string folder = Work.EnterNewFolder() + Path.DirectorySeparatorChar;
+            Table table = new Table { Name = "tbLop", ProgrammaticAlias = "tbLop" };
+            table.Columns.Add(NewColumn("MaKhoa", "nvarchar", "10", "", ""));
+            table.Columns.Add(NewColumn("MaLop", "nvarchar", "10", "", ""));
+            table.Columns.Add(NewColumn("TenLop", "nvarchar", "50", "", ""));
+            Column identity = NewColumn("So", "int", "4", "10", "0");
+            identity.IsIdentity = true;
+            table.Columns.Add(identity);
+            table.PrimaryKeys.Add(table.Columns[0]);
+            table.PrimaryKeys.Add(table.Columns[1]);
+            Utility.MSsql = false;
+            try
+            {
+                PrVar.runProcee(table, 2);
+                CsGenerator.CreatBLCalssMy(table, "Library.Business", folder, 2);
+                PrVar.deleteStore();
+            }
+            finally
+            {
+                Utility.MSsql = true;
+            }
+
+            string code = File.ReadAllText(folder + "Cls_Lop.cs");
+            Assert.Contains("st_Lop_Insert =\"INSERT INTO tbLop VALUES(@MaKhoa,@MaLop,@TenLop)\";", code);
+            Assert.Contains("st_Lop_Update =\"UPDATE tbLop SET MaKhoa=@MaKhoa,MaLop=@MaLop,TenLop=@TenLop WHERE MaKhoa=@MaKhoa AND MaLop=@MaLop\";", code);
+            Assert.Contains("st_Lop_Delete =\"DELETE * FROM tbLop WHERE MaKhoa=@MaKhoa AND MaLop=@MaLop\";", code);
+            Assert.Contains("st_Lop_SelectAll = \"SELECT * FROM tbLop\";", code);
+            Assert.Contains("public DataTable getDataTable_My(string key_MaKhoa,string key_MaLop)", code);
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(code, @"public DataTable getDataTable_My\(\)"));
+            // SqlCommand, still used by the Hidden method, needs its namespace.
+            Assert.Contains("using System.Data.SqlClient;", code);
+            // The INSERT takes three values, so doInsert binds three parameters.
+            string insert = code.Substring(code.IndexOf("public int doInsert()"));
+            Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(insert.Substring(0, insert.IndexOf("ExecuteNonQuery")), "Parameters.Add").Count);
         }
 
         [Fact]
