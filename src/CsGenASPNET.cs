@@ -54,11 +54,17 @@ namespace GenBLLayer
             streamWriter.WriteLine("namespace " + targetNamespace + " {");
             streamWriter.WriteLine("\tpublic class " + className + "\n\t{");
             // Tạo phương thức
-            CreatPro(table, streamWriter);
+            try
+            {
+                CreatPro(table, streamWriter);
 
-            // Đóng file
-            streamWriter.Flush();
-            streamWriter.Close();
+                streamWriter.Flush();
+            }
+            finally
+            {
+                // Đóng file, even when CreatPro throws.
+                streamWriter.Close();
+            }
         }
         /// <summary>
         /// Tạo file class cho 1 bảng trong cơ sở dữ liệu
@@ -95,11 +101,17 @@ namespace GenBLLayer
             streamWriter.WriteLine("namespace " + targetNamespace + " {");
             streamWriter.WriteLine("\tpublic class " + className + "\n\t{");
             // Tạo phương thức
-            CreatPro(table, streamWriter);
+            try
+            {
+                CreatPro(table, streamWriter);
 
-            // Đóng file
-            streamWriter.Flush();
-            streamWriter.Close();
+                streamWriter.Flush();
+            }
+            finally
+            {
+                // Đóng file, even when CreatPro throws.
+                streamWriter.Close();
+            }
         }
         /// <summary>
         /// Tạo các phương thức cần thiết cho 1 bảng
@@ -204,9 +216,19 @@ namespace GenBLLayer
             streamWriter.Write("\t\t\t{\n");
             // Thêm bình thường
             streamWriter.Write("\t\t\t\tif (cl" + tblName + ".doInsert() == -1)\n");
+            streamWriter.Write("\t\t\t\t{\n");
             streamWriter.Write("\t\t\t\t\tlbThongBao.Text = Library.AccessDB.DesErr;\n");
+            // A failed insert keeps the page in the add state, so the next save inserts again.
+            streamWriter.Write("\t\t\t\t\treturn;\n");
+            streamWriter.Write("\t\t\t\t}\n");
             streamWriter.Write("\t\t\t\telse\n");
+            streamWriter.Write("\t\t\t\t{\n");
             streamWriter.Write("\t\t\t\t\tlbThongBao.Text = Library.Common.str_DB_AddSuccess;\n");
+            // The inserted key becomes the old key, so the next save updates this row.
+            foreach (Column column in table.Columns)
+                if (table.PrimaryKeys.Contains(column))
+                    streamWriter.Write("\t\t\t\t\tsetOldKey(txt" + column.Name + ".Text);\n");
+            streamWriter.Write("\t\t\t\t}\n");
             streamWriter.Write("\t\t\t}\n");
             streamWriter.Write("\t\t\telse if (getStateEdit())\n");
             streamWriter.Write("\t\t\t{\n");
@@ -239,8 +261,8 @@ namespace GenBLLayer
                     streamWriter.Write("\t\t\t\t\tsetOldKey(txt" + column.Name + ".Text);\n");
             streamWriter.Write("\t\t\t\t}\n");
             streamWriter.Write("\t\t\t}\n");
-            // This leaves the page in edit mode after either insert or update, so a second click
-            // of Save updates instead of inserting again.
+            // This leaves the page in edit mode after a successful insert or any update, so a
+            // second click of Save updates instead of inserting again.
             streamWriter.Write("\t\t\tsetStateEdit(true);\n");
             streamWriter.Write("\t\t}\n");
             // Hàm load dữ liệu cho lớp trên mỗi trường khi select index
@@ -248,8 +270,10 @@ namespace GenBLLayer
                 streamWriter.Write("\t\t{\n");
                 streamWriter.Write("\t\t\tcl" + tblName + " = new Library.Business.Cls_" + tblName + "();\n");
                 // lấy giá trị key.
+                // Incremented before each key is read: with STT the first key is in cell 3, without
+                // it in cell 2, as in the delete and hide handlers.
                 int _PosIndexStart = length;
-                int _PosIndexBody = length +1;
+                int _PosIndexBody = length - 1;
                 foreach (Column column in table.Columns)
                 {
                     if (table.PrimaryKeys.Contains(column))
@@ -288,7 +312,7 @@ namespace GenBLLayer
 
                 streamWriter.Write("\t\t    if (dt.Rows.Count == 0)\n");
                 streamWriter.Write("\t\t    {\n");
-                streamWriter.Write("\t\t        lbThongBaoGrd.Text = Library.Common.str_Find_NotFoundKey + \": \" + id.ToString();\n");
+                streamWriter.Write("\t\t        lbThongBaoGrd.Text = Library.Common.str_Find_NotFoundKey + \": \" + Key_" + PrVar.r_NameKey + ";\n");
                 streamWriter.Write("\t\t        return;\n");
                 streamWriter.Write("\t\t    }   \n");
                 streamWriter.Write("\t\t    DataRow row = dt.Rows[0];\n");

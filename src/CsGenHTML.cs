@@ -49,10 +49,17 @@ namespace GenBLLayer
             // path is joined by plain concatenation, so it must end in a separator itself.
             // StreamWriter with only a path overwrites any existing file of that name.
             StreamWriter streamWriter = new StreamWriter(path + fileName + ".html");
-            CreatPro(table, streamWriter);
-            // The output is complete on disk only once the flush and close here have run.
-            streamWriter.Flush();
-            streamWriter.Close();
+            try
+            {
+                CreatPro(table, streamWriter);
+                // The output is complete on disk only once the flush and close here have run.
+                streamWriter.Flush();
+            }
+            finally
+            {
+                // Releases the file even when CreatPro throws.
+                streamWriter.Close();
+            }
         }
 
         /// <summary>
@@ -66,9 +73,15 @@ namespace GenBLLayer
             string tableName = Utility.FormatPascal(table.ProgrammaticAlias).Substring(_CutPrefix);
             string fileName = "Cls_" + tableName;
             StreamWriter streamWriter = new StreamWriter(path + fileName + ".cs");
-            CreatPro(table, streamWriter);
-            streamWriter.Flush();
-            streamWriter.Close();
+            try
+            {
+                CreatPro(table, streamWriter);
+                streamWriter.Flush();
+            }
+            finally
+            {
+                streamWriter.Close();
+            }
         }
 
 
@@ -322,8 +335,9 @@ namespace GenBLLayer
                     if (column.Type == "datetime")
                     {
                         // getElementById needs the rendered client ID, so the ID is built as
-                        // Utility.strTienToControl, then txt, then the column name.
-                        streamWriter.Write("                            <asp:ImageButton ID=\"cmdCalendar\" runat=\"server\" ImageUrl=\"~/admin/Calendar/img/cal.gif\" OnClientClick=\"var cal1 = new calendar1(document.getElementById('" + Utility.strTienToControl + "txt" + column.Name + "')); cal1.year_scroll = true;cal1.time_comp = true; cal1.popup(); return false;\" /></td>\n");
+                        // Utility.strTienToControl, then txt, then the column name. The button's
+                        // own ID also takes the column name, as a page may have several dates.
+                        streamWriter.Write("                            <asp:ImageButton ID=\"cmdCalendar" + column.Name + "\" runat=\"server\" ImageUrl=\"~/admin/Calendar/img/cal.gif\" OnClientClick=\"var cal1 = new calendar1(document.getElementById('" + Utility.strTienToControl + "txt" + column.Name + "')); cal1.year_scroll = true;cal1.time_comp = true; cal1.popup(); return false;\" /></td>\n");
                     }
                     else
                     {
@@ -341,7 +355,7 @@ namespace GenBLLayer
                         streamWriter.Write("                        <td class=\"TableInput_W1\">\n");
                         streamWriter.Write("                            " + VietnameseLabels.getVN(column.Name) + ":</td>\n");
                         streamWriter.Write("                        <td class=\"TableInput_W2\">\n");
-                        streamWriter.Write("                            <asp:ImageButton ID=\"cmdCalendar\" runat=\"server\" ImageUrl=\"~/admin/Calendar/img/cal.gif\" OnClientClick=\"var cal1 = new calendar1(document.getElementById('" + Utility.strTienToControl + "txt" + column.Name + "')); cal1.year_scroll = true;cal1.time_comp = false; cal1.popup(); return false;\" /></td>\n");
+                        streamWriter.Write("                            <asp:ImageButton ID=\"cmdCalendar" + column.Name + "\" runat=\"server\" ImageUrl=\"~/admin/Calendar/img/cal.gif\" OnClientClick=\"var cal1 = new calendar1(document.getElementById('" + Utility.strTienToControl + "txt" + column.Name + "')); cal1.year_scroll = true;cal1.time_comp = false; cal1.popup(); return false;\" /></td>\n");
                         streamWriter.Write("                        <td class=\"TableInput_W3\">\n");
                         streamWriter.Write("                            <asp:TextBox ID=\"txt" + column.Name + "\" runat=\"server\" CssClass=\"InputText\"></asp:TextBox></td>\n");
                         streamWriter.Write("                        <td class=\"TableInput_W4\">\n");

@@ -35,10 +35,16 @@ namespace GenBLLayer
             // end with a directory separator.
             StreamWriter streamWriterCS = new StreamWriter(path + key + ".js");
 
-            CreatPro(table, streamWriterCS);
+            try
+            {
+                CreatPro(table, streamWriterCS);
 
-            streamWriterCS.Flush();
-            streamWriterCS.Close();
+                streamWriterCS.Flush();
+            }
+            finally
+            {
+                streamWriterCS.Close();
+            }
         }
 
         internal static void CreatBLCalss(Table table,
@@ -55,10 +61,16 @@ namespace GenBLLayer
 
             StreamWriter streamWriterCS = new StreamWriter(path + key + ".js");
 
-            CreatPro(table, streamWriterCS);
+            try
+            {
+                CreatPro(table, streamWriterCS);
 
-            streamWriterCS.Flush();
-            streamWriterCS.Close();
+                streamWriterCS.Flush();
+            }
+            finally
+            {
+                streamWriterCS.Close();
+            }
         }
 
         public static ArrayList arrForeign = new ArrayList();
@@ -262,6 +274,7 @@ namespace GenBLLayer
 
                 }
             }
+            streamWriter.Write("    return true;\n");
             streamWriter.Write("}\n");
         }
 

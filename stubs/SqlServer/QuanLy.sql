@@ -10,11 +10,12 @@ CREATE TABLE [dbo].[tbPhongBan] (
 )
 GO
 
--- A text key, datetime, ntext, a Hidden bit and a foreign key to the list table.
+-- A text key, two datetimes, ntext, a Hidden bit and a foreign key to the list table.
 CREATE TABLE [dbo].[tbNhanVien] (
     [MaNhanVien] nvarchar(20) NOT NULL,
     [HoTen] nvarchar(100) NOT NULL,
     [NgaySinh] datetime NULL,
+    [NgayVaoLam] datetime NULL,
     [DiaChi] nvarchar(200) NULL,
     [PhongBan] nvarchar(50) NULL REFERENCES [dbo].[tbPhongBan] ([PhongBan]),
     [NoiDung] ntext NULL,

@@ -82,7 +82,15 @@ namespace GenBLLayer.Tests
             Assert.Contains("public DataTable getDataTable_With_PhongBan(string PhongBan)", nhanVien);
             Assert.Contains("Parameters.Add(\"@MaNhanVien_find\", SqlDbType.NVarChar)", nhanVien);
             Assert.Contains("Parameters.Add(\"@NoiDung\", SqlDbType.NText)", nhanVien);
-            Assert.Contains("setListPhongBan();", File.ReadAllText(Path.Combine(output, "ASPNET", "NhanVien.cs")));
+            string page = File.ReadAllText(Path.Combine(output, "ASPNET", "NhanVien.cs"));
+            Assert.Contains("setListPhongBan();", page);
+            // Without STT the selected row's key is in cell 2, and the not-found message names it.
+            Assert.Contains("string Key_MaNhanVien = grdMain.Rows[grdMain.SelectedIndex].Cells[2].Text;", page);
+            Assert.Contains("str_Find_NotFoundKey + \": \" + Key_MaNhanVien;", page);
+            // An insert keeps the inserted key for the next save, which then updates; a failed one
+            // stays in the add state.
+            Assert.Contains("lbThongBao.Text = Library.AccessDB.DesErr;\n\t\t\t\t\treturn;\n", page);
+            Assert.Contains("str_DB_AddSuccess;\n\t\t\t\t\tsetOldKey(txtMaNhanVien.Text);\n", page);
             // The identity key is bound to find the row but, unlike the others, is no constructor
             // argument; the class named after the table's alias compiles like the others.
             string tinTuc = File.ReadAllText(Path.Combine(output, "Business", "Cls_BanTin.cs"));
@@ -112,7 +120,11 @@ namespace GenBLLayer.Tests
                     Assert.True(File.Exists(Path.Combine(output, "JAVASCRIPT", table + ".js")), table);
                     Assert.Equal(atlas, File.ReadAllText(Path.Combine(output, "HTML", table + ".html")).Contains("<cc1:updatepanel"));
                 }
-                Assert.Contains("<asp:DropDownList ID=\"txtPhongBan\"", File.ReadAllText(Path.Combine(output, "HTML", "NhanVien.html")));
+                string html = File.ReadAllText(Path.Combine(output, "HTML", "NhanVien.html"));
+                Assert.Contains("<asp:DropDownList ID=\"txtPhongBan\"", html);
+                Assert.Contains("<asp:ImageButton ID=\"cmdCalendarNgaySinh\"", html);
+                Assert.Contains("<asp:ImageButton ID=\"cmdCalendarNgayVaoLam\"", html);
+                Assert.EndsWith("    return true;\n}\n", File.ReadAllText(Path.Combine(output, "JAVASCRIPT", "NhanVien.js")));
                 Assert.Equal(new[] { "AccessDB.cs", "FormatDate.cs", "ParaConnect.xml", "common.cs" },
                     Directory.GetFiles(Path.Combine(output, "SYSTEM")).Select(Path.GetFileName).OrderBy(f => f, System.StringComparer.Ordinal));
                 Assert.Contains("Initial Catalog=QuanLy", File.ReadAllText(Path.Combine(output, "SYSTEM", "ParaConnect.xml")));
