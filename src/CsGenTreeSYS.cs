@@ -191,15 +191,16 @@ namespace GenBLLayer
 
             #region Ham SetError
 
-            // Sets the shared static DesErr from the exception's ErrorCode. Only the one listed
-            // code gets a specific message, and every other code falls to the default text.
+            // Sets the shared static DesErr from the exception's error Number (ErrorCode is the
+            // same for every SqlException). Only the one listed number gets a specific message,
+            // and every other number falls to the default text.
             streamWriter.Write("        public static void setError(SqlException ex)\n");
             streamWriter.Write("        {\n");
             streamWriter.Write("            int macd = ex.ErrorCode;\n");
-            streamWriter.Write("            //-2146232060\n");
-            streamWriter.Write("            switch (ex.ErrorCode)\n");
+            streamWriter.Write("            //2627: Violation of PRIMARY KEY constraint\n");
+            streamWriter.Write("            switch (ex.Number)\n");
             streamWriter.Write("            { \n");
-            streamWriter.Write("                case -2146232060:\n");
+            streamWriter.Write("                case 2627:\n");
             streamWriter.Write("                    Library.AccessDB.DesErr=\"Mã khoá chính bị trùng.\";\n");
             streamWriter.Write("                    break;\n");
             streamWriter.Write("                default :\n");
@@ -356,12 +357,12 @@ namespace GenBLLayer
             streamWriter.Write("            }\n");
             streamWriter.Write("        }\n");
 
-            // The "hh" format gives a 12-hour clock. For hours above 12 the hour part is replaced
-            // with DateTime.Now.Hour, so 13:05:00 comes out as "13:05:00" instead of "01:05:00".
+            // The "HH" format gives a 24-hour clock, so 00:05:00 comes out as "00:05:00". For hours
+            // above 12 the hour part is DateTime.Now.Hour, which is the same two digits.
             streamWriter.Write("        public string getDateTime_Curren()\n");
             streamWriter.Write("        {\n");
             streamWriter.Write("            string kq = \"\";\n");
-            streamWriter.Write("            string date = DateTime.Now.ToString(\"dd/MM/yyyy hh:mm:ss\");\n");
+            streamWriter.Write("            string date = DateTime.Now.ToString(\"dd/MM/yyyy HH:mm:ss\");\n");
             streamWriter.Write("            string[] c = date.Split(new Char[] { '/', ' ', ':' });\n");
             streamWriter.Write("            if (DateTime.Now.Hour > 12)\n");
             streamWriter.Write("                kq = c[0].ToString() + \"/\" + c[1].ToString() + \"/\" + c[2].ToString() + \" \" +\n");
@@ -401,8 +402,9 @@ namespace GenBLLayer
 
             streamWriter.Write("        }\n");
             // Turns a month/day/year string with an AM/PM marker into day/month/year on a 24-hour
-            // clock. For example, "3/15/2024 2:05:07 PM" becomes "15/3/2024 14:05:07". The input
-            // must split into at least seven parts, since index 6 is read outside any try.
+            // clock. For example, "3/15/2024 2:05:07 PM" becomes "15/3/2024 14:05:07", 12 PM stays
+            // 12 and 12 AM becomes 0. The input must split into at least seven parts, since index 6
+            // is read outside any try.
             streamWriter.Write("        static public string getDateTime_SYS_H(string date)\n");
             streamWriter.Write("        {\n");
             streamWriter.Write("            if (date.Trim().Length == 0)\n");
@@ -411,11 +413,11 @@ namespace GenBLLayer
             streamWriter.Write("            string[] c = date.Split(new Char[] { '/', ' ', ':' });\n");
             streamWriter.Write("            if (c[6].ToString() == \"AM\")\n");
             streamWriter.Write("                kq = c[1].ToString() + \"/\" + c[0].ToString() + \"/\" + c[2].ToString() + \" \" +\n");
-            streamWriter.Write("                    c[3].ToString() + \":\" + c[4].ToString() + \":\" + c[5].ToString();\n");
+            streamWriter.Write("                    (int.Parse(c[3].ToString()) % 12).ToString() + \":\" + c[4].ToString() + \":\" + c[5].ToString();\n");
             streamWriter.Write("            else\n");
             streamWriter.Write("            {\n");
             streamWriter.Write("                int gio = int.Parse(c[3].ToString());\n");
-            streamWriter.Write("                gio += 12;\n");
+            streamWriter.Write("                gio = gio % 12 + 12;\n");
             streamWriter.Write("                kq = c[1].ToString() + \"/\" + c[0].ToString() + \"/\" + c[2].ToString() + \" \" +\n");
             streamWriter.Write("                   gio.ToString() + \":\" + c[4].ToString() + \":\" + c[5].ToString();\n");
             streamWriter.Write("            }\n");
@@ -478,8 +480,9 @@ namespace GenBLLayer
             streamWriter.Write("        // Code that runs on application startup\n");
             // Creating kn at application start opens the connection then, through the constructor.
             // A database that cannot be reached stops startup instead of failing on a later
-            // request.
-            streamWriter.Write("        Library.AccessDB.kn = new Library.AccessDB(\"server=(local);database=" + Utility.strNameDB + ";uid=sa;pwd=sa;\");\n");
+            // request. The connection string, login included, is read from the Web.config entry
+            // below, so the code holds none.
+            streamWriter.Write("        Library.AccessDB.kn = new Library.AccessDB(System.Configuration.ConfigurationManager.ConnectionStrings[\"" + Utility.strNameDB + "ConnectionString\"].ConnectionString);\n");
             streamWriter.Write("    }\n");
             streamWriter.Write("    ------------------------\n");
             #endregion

@@ -41,21 +41,28 @@ namespace GenBLLayer{
     }
     
     /// <summary>
-    /// Values are joined as given. For example, server S and database D with Windows security give
-    /// "server=S; database=D; Trusted_Connection=true". A security type not
+    /// The builder quotes each value, so a ';' or '=' in a password stays part of it. For example,
+    /// server S and database D with Windows security give
+    /// "Data Source=S;Initial Catalog=D;Integrated Security=True". A security type not
     /// handled in the switch returns an empty string.
     /// </summary>
     public string GetConnectionString() {
       string tmpConS = string.Empty;
+      SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder();
       
       switch(_securityType) {
         case SecurityTypeEnum.WINDOWS_NT_SECURITY:
-          tmpConS = "server=" + _server + "; database=" + _database +
-            "; Trusted_Connection=true";
+          builder["server"] = _server;
+          builder["database"] = _database;
+          builder["Trusted_Connection"] = true;
+          tmpConS = builder.ConnectionString;
           break;
         case SecurityTypeEnum.SQLSERVER_SECURITY:
-          tmpConS = "server=" + _server + "; database=" + _database +
-            "; user id=" + _userId + "; password=" + _password;
+          builder["server"] = _server;
+          builder["database"] = _database;
+          builder["user id"] = _userId;
+          builder["password"] = _password;
+          tmpConS = builder.ConnectionString;
           break;
       }
       return tmpConS;

@@ -37,6 +37,7 @@ namespace GenBLLayer.Tests
         public void TestConnectionOpensOnlyAServedDatabaseWithASqlServerLogin()
         {
             Assert.True(new DatabaseConfiguration(StandIn.Server, "QuanLy", "sa", "secret").TestConnection());
+            Assert.True(new DatabaseConfiguration(StandIn.Server, "QuanLy", "sa", "pa;ss=1").TestConnection());
             Assert.False(new DatabaseConfiguration(StandIn.Server, "KhongCo", "sa", "secret").TestConnection());
         }
 
@@ -127,7 +128,10 @@ namespace GenBLLayer.Tests
                 Assert.EndsWith("    return true;\n}\n", File.ReadAllText(Path.Combine(output, "JAVASCRIPT", "NhanVien.js")));
                 Assert.Equal(new[] { "AccessDB.cs", "FormatDate.cs", "ParaConnect.xml", "common.cs" },
                     Directory.GetFiles(Path.Combine(output, "SYSTEM")).Select(Path.GetFileName).OrderBy(f => f, System.StringComparer.Ordinal));
-                Assert.Contains("Initial Catalog=QuanLy", File.ReadAllText(Path.Combine(output, "SYSTEM", "ParaConnect.xml")));
+                string settings = File.ReadAllText(Path.Combine(output, "SYSTEM", "ParaConnect.xml"));
+                Assert.Contains("Initial Catalog=QuanLy", settings);
+                // Application_Start takes the connection string from that Web.config entry.
+                Assert.Contains("new Library.AccessDB(System.Configuration.ConfigurationManager.ConnectionStrings[\"QuanLyConnectionString\"].ConnectionString);", settings);
             }
         }
 

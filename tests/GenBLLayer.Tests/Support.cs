@@ -3,6 +3,7 @@ using System.CodeDom.Compiler;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using GenBLLayer;
 using Microsoft.CSharp;
@@ -70,10 +71,21 @@ EXEC sp_addextendedproperty N'ProgrammaticAlias', N'Ten', N'SCHEMA', N'dbo', N'T
         /// </summary>
         public static string[] Compile(params string[] files)
         {
+            Assembly assembly;
+            return Compile(out assembly, files);
+        }
+
+        /// <summary>
+        /// Compiles C# files and, when that succeeds, loads the assembly; returns the errors.
+        /// </summary>
+        public static string[] Compile(out Assembly assembly, params string[] files)
+        {
             CompilerParameters parameters = new CompilerParameters(new[] { "System.dll", "System.Data.dll", "System.Xml.dll" });
             parameters.OutputAssembly = Path.Combine(Path.GetTempPath(), "genbl-" + Guid.NewGuid().ToString("N") + ".dll");
             CompilerResults results = new CSharpCodeProvider().CompileAssemblyFromFile(parameters, files);
-            return results.Errors.Cast<CompilerError>().Where(e => !e.IsWarning).Select(e => e.ToString()).ToArray();
+            string[] errors = results.Errors.Cast<CompilerError>().Where(e => !e.IsWarning).Select(e => e.ToString()).ToArray();
+            assembly = errors.Length == 0 ? Assembly.LoadFrom(parameters.OutputAssembly) : null;
+            return errors;
         }
 
         /// <summary>
