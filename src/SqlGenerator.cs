@@ -59,7 +59,7 @@ namespace GenBLLayer
                 if (column.IsIdentity || column.IsRowGuidCol)
                     continue;
                 parameters.Add(Declare(column.Name, column));
-                if (!column.IsIdentity && !column.IsComputed)
+                if (!column.IsComputed)
                 {
                     columns.Add(Quote(column.Name));
                     values.Add("@" + column.Name);
