@@ -1,6 +1,6 @@
 /*
  * Writes a stand-alone HTML date-picker page, calendar.html, into a given folder of the generated
- * site. CreatCalendar opens the file and passes the writer to CreatCl_Connect, which emits the
+ * site. CreatCalendar opens the file and passes the writer to CreatCl_Calendar, which emits the
  * markup, styles and script. The writer is then flushed and closed. The page reads the selected
  * date, the month to show and a caller index from its own URL, draws a month grid, and hands a
  * clicked date back to a calendars object on the window that opened it.
@@ -26,17 +26,17 @@ namespace GenBLLayer
 		/// </summary>
 		internal static void CreatCalendar(string targetNamespace,string path)
 		{
-			System.IO.StreamWriter C;
-			C=new System.IO.StreamWriter(path+"calendar.html");
-			CreatCl_Connect(C);
-			C.Flush();
-			C.Close();	
+			System.IO.StreamWriter streamWriter;
+			streamWriter=new System.IO.StreamWriter(path+"calendar.html");
+			CreatCl_Calendar(streamWriter);
+			streamWriter.Flush();
+			streamWriter.Close();	
 		}
 		/// <summary>
 		/// Only writes to the stream; opening and closing it stay with CreatCalendar. C# escape
 		/// sequences such as \t, \n and \" become tabs, line breaks and quotes in the page.
 		/// </summary>
-		private static void CreatCl_Connect(System.IO.StreamWriter streamWriter)
+		private static void CreatCl_Calendar(System.IO.StreamWriter streamWriter)
 		{
 			#region Comment
 
