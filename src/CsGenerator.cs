@@ -292,17 +292,17 @@ using Microsoft.Practices.EnterpriseLibrary.Data;".Replace("\r\n", "\n"));
                     streamWriter.Write("\t\tpublic " + Utility.GetDataTypeCol(column) + " ");
                     streamWriter.Write(column.Name + "_find\n\t\t{\n");
                     // The property reads and writes the field named by
-                    // Utility.CreateParameterByColumd, which must match the name produced by
+                    // Utility.CreateParameterByColumn, which must match the name produced by
                     // CreateMethodParameter for the declaration above.
-                    streamWriter.WriteLine("\t\t\tget{return this." + Utility.CreateParameterByColumd(column) + "_find;}");
-                    streamWriter.WriteLine("\t\t\tset{this." + Utility.CreateParameterByColumd(column) + "_find = value;}");
+                    streamWriter.WriteLine("\t\t\tget{return this." + Utility.CreateParameterByColumn(column) + "_find;}");
+                    streamWriter.WriteLine("\t\t\tset{this." + Utility.CreateParameterByColumn(column) + "_find = value;}");
                     streamWriter.Write("\t\t}\n");
                 }
                 streamWriter.WriteLine("\t\t//Thuộc tính " + column.Name);
                 streamWriter.Write("\t\tpublic " + Utility.GetDataTypeCol(column) + " ");
                 streamWriter.Write(column.Name + "\n\t\t{\n");
-                streamWriter.WriteLine("\t\t\tget{return this." + Utility.CreateParameterByColumd(column) + ";}");
-                streamWriter.WriteLine("\t\t\tset{this." + Utility.CreateParameterByColumd(column) + " = value;}");
+                streamWriter.WriteLine("\t\t\tget{return this." + Utility.CreateParameterByColumn(column) + ";}");
+                streamWriter.WriteLine("\t\t\tset{this." + Utility.CreateParameterByColumn(column) + " = value;}");
                 streamWriter.Write("\t\t}\n");
             }
             //---------------------------------------------		
@@ -367,7 +367,7 @@ using Microsoft.Practices.EnterpriseLibrary.Data;".Replace("\r\n", "\n"));
             foreach (Column column in table.Columns)
             {
                 if (!column.IsIdentity && !column.IsRowGuidCol)
-                    streamWriter.WriteLine("\t\t\tthis." + Utility.CreateParameterByColumd(column) + " = " + Utility.GetParameter(column) + ";");
+                    streamWriter.WriteLine("\t\t\tthis." + Utility.CreateParameterByColumn(column) + " = " + Utility.GetParameter(column) + ";");
             }
             streamWriter.WriteLine("\t\t}");
             #region getDataTable

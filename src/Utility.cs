@@ -262,7 +262,7 @@ namespace GenBLLayer
         /// <summary>
         /// Private field of the generated class that backs the column's property.
         /// </summary>
-        public static string CreateParameterByColumd(Column column)
+        public static string CreateParameterByColumn(Column column)
         {
             return "m_" + column.Name;
         }
@@ -272,7 +272,7 @@ namespace GenBLLayer
         /// </summary>
         public static string CreateMethodParameter(Column column)
         {
-            return GetDataTypeCol(column) + " " + CreateParameterByColumd(column);
+            return GetDataTypeCol(column) + " " + CreateParameterByColumn(column);
         }
 
         /// <summary>
