@@ -288,18 +288,18 @@ namespace GenBLLayer
                 // Tìm kiếm theo Key
                 string strPara = "";
                 // The position is reset so the first key gets the first-parameter form from
-                // PrVar.f_SpavePara.
+                // PrVar.f_SeparatorPara.
                 pos = 0;
                 foreach (Column column in table.Columns)
                 {
                     if (table.PrimaryKeys.Contains(column))
                     {
                         if (column.Type == "datetime")
-                            strPara += PrVar.f_SpavePara(pos) + "Library.Common.getDateTime_str(Key_" + column.Name + ")";
+                            strPara += PrVar.f_SeparatorPara(pos) + "Library.Common.getDateTime_str(Key_" + column.Name + ")";
                         else if (column.Type == "int")
-                            strPara += PrVar.f_SpavePara(pos) + "int.Parse(Key_" + column.Name + ")";
+                            strPara += PrVar.f_SeparatorPara(pos) + "int.Parse(Key_" + column.Name + ")";
                         else
-                            strPara += PrVar.f_SpavePara(pos) + "Key_" + column.Name ;
+                            strPara += PrVar.f_SeparatorPara(pos) + "Key_" + column.Name ;
 
                         // Counted only for key columns, so pos ends equal to the number of keys
                         // passed to getDataTable_My.

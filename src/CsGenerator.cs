@@ -569,7 +569,7 @@ using Microsoft.Practices.EnterpriseLibrary.Data;".Replace("\r\n", "\n"));
                     string strQuery_ByID = "\t\tpublic DataTable getDataTable_My(";
                     // As in stored-procedure mode, a comma goes before every key but the first.
                     foreach (Column column in table.PrimaryKeys)
-                        strQuery_ByID = strQuery_ByID + PrVar.f_SpavePara(table.PrimaryKeys.IndexOf(column)) + Utility.GetDataTypeCol(column) + " key_" + column.Name;
+                        strQuery_ByID = strQuery_ByID + PrVar.f_SeparatorPara(table.PrimaryKeys.IndexOf(column)) + Utility.GetDataTypeCol(column) + " key_" + column.Name;
                     strQuery_ByID = strQuery_ByID + ")";
                     streamWriter.WriteLine(strQuery_ByID);
                     streamWriter.WriteLine("\t\t{");

@@ -108,7 +108,7 @@ namespace GenBLLayer
                     {
                         // Runs for every table before that table's generators are called, whatever
                         // the type value is.
-                        PrVar.runProcee(table,cutprefix);
+                        PrVar.runProcess(table,cutprefix);
                       
                                 // Only the values 1, 2 and 3 write per-table files; any other
                                 // value still creates the folders, user queries and system files.

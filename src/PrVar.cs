@@ -3,7 +3,7 @@ using System;
 namespace GenBLLayer
 {
   /// <summary>
-  /// Static state for the table being generated; runProcee overwrites it per table, and deleteStore
+  /// Static state for the table being generated; runProcess overwrites it per table, and deleteStore
   /// must run between tables or arrForeign keeps earlier tables' names.
   /// </summary>
   class PrVar
@@ -18,7 +18,7 @@ namespace GenBLLayer
     public static bool r_IsTableListCT;
     public static string r_NameKey;
 
-    public static void runProcee(Table Tb, int CutPrefix)
+    public static void runProcess(Table Tb, int CutPrefix)
     {
       CurrentTable = Tb;
       cutPrefix = CutPrefix;
@@ -86,15 +86,11 @@ namespace GenBLLayer
 
     public static void setValueForeignKey()
     {
-      System.Collections.ArrayList arrFr;
-      Column colFr;
-      int i;
       foreach (System.Collections.ArrayList arr in CurrentTable.ForeignKeys.Values)
       {
-        arrFr = arr;
-        for (i = 0; i < arrFr.Count; i++)
+        for (int i = 0; i < arr.Count; i++)
         {
-          colFr = (Column)arrFr[i];
+          Column colFr = (Column)arr[i];
           // Appends without clearing, so duplicate names are possible across calls.
           arrForeign.Add(colFr.Name);
         }
@@ -163,7 +159,7 @@ namespace GenBLLayer
       return strResult;
     }
 
-    public static string f_SpavePara(int Pos)
+    public static string f_SeparatorPara(int Pos)
     {
       // Separator for generated parameter lists: none before the first item, a comma before each
       // later one.

@@ -39,7 +39,7 @@ namespace GenBLLayer.Tests
             string folder = Work.EnterNewFolder() + Path.DirectorySeparatorChar;
             Table table = HocVien();
             Utility.MSsql = true;
-            PrVar.runProcee(table, 2);
+            PrVar.runProcess(table, 2);
             CsGenerator.CreatBLCalssMy(table, "Library.Business", folder, 2);
             CsGenTreeSYS.CreatPathSYS("Library.Business", folder);
             foreach (var write in new System.Action<Table, string, string, string, bool, int>[] {
@@ -77,7 +77,7 @@ namespace GenBLLayer.Tests
             Utility.MSsql = false;
             try
             {
-                PrVar.runProcee(table, 2);
+                PrVar.runProcess(table, 2);
                 CsGenerator.CreatBLCalssMy(table, "Library.Business", folder, 2);
                 PrVar.deleteStore();
             }
