@@ -33,8 +33,7 @@ namespace GenBLLayer
             // rather than taking it as a parameter. It must be set before CreatPro runs. For
             // example, an alias of "tblNews" with cutPrefix 3 gives the class name "News".
             // Substring throws if cutPrefix is longer than the alias.
-            string tblName = table.ProgrammaticAlias.Substring(_CutPrefix); 
-            string className = tblName;
+            string className = table.ProgrammaticAlias.Substring(_CutPrefix);
             // mở và ghi file
             StreamWriter streamWriter = new StreamWriter(path + className + ".cs");
             streamWriter.WriteLine("//----------------------------------------------------------------");

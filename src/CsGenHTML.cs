@@ -44,8 +44,7 @@ namespace GenBLLayer
             _CutPrefix = cutPrefix;
             // The file name is ProgrammaticAlias with the prefix cut; for example, alias tbl_News
             // with cutPrefix 4 gives News, so the file is News.html.
-            string tableName = table.ProgrammaticAlias.Substring(_CutPrefix);
-            string fileName = tableName;
+            string fileName = table.ProgrammaticAlias.Substring(_CutPrefix);
             // path is joined by plain concatenation, so it must end in a separator itself.
             // StreamWriter with only a path overwrites any existing file of that name.
             StreamWriter streamWriter = new StreamWriter(path + fileName + ".html");

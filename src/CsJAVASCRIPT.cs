@@ -27,13 +27,11 @@ namespace GenBLLayer
 
             // Substring throws when cutPrefix is longer than the alias. With cutPrefix 3,
             // "tblUser" becomes "User" and the output file is User.js.
-            string vTable = table.ProgrammaticAlias.Substring(_CutPrefix);
-
-            string key = vTable;
+            string fileName = table.ProgrammaticAlias.Substring(_CutPrefix);
 
             // This creates or overwrites the file. path is joined directly to the name, so it must
             // end with a directory separator.
-            StreamWriter streamWriterCS = new StreamWriter(path + key + ".js");
+            StreamWriter streamWriterCS = new StreamWriter(path + fileName + ".js");
 
             try
             {
@@ -55,11 +53,9 @@ namespace GenBLLayer
             // Here the alias is Pascal-cased before the prefix is cut, so the file name can differ
             // from the one CreatInterfaceJS writes for the same table.
             string tableName = Utility.FormatPascal(table.ProgrammaticAlias);
-            string vTable = tableName.Substring(_CutPrefix);
+            string fileName = tableName.Substring(_CutPrefix);
 
-            string key = vTable;
-
-            StreamWriter streamWriterCS = new StreamWriter(path + key + ".js");
+            StreamWriter streamWriterCS = new StreamWriter(path + fileName + ".js");
 
             try
             {
@@ -101,9 +97,6 @@ namespace GenBLLayer
         /// </summary>
         private static void CreatPro(Table table, StreamWriter streamWriter)
         {
-            string tableName = table.Name;
-            string vTable = tableName.Substring(_CutPrefix);
-
             // arrForeign is static and shared by all tables, so it is cleared here first. Without
             // this, foreign key names from a table generated earlier would turn ordinary columns
             // of this table into list checks.
