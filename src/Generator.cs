@@ -46,7 +46,7 @@ namespace GenBLLayer
            CsGenASPNET._CutPrefix = cutprefix;
             // All output paths are relative and built only from the database name, so a database
             // named Shop gives folders such as Shop\SQL\ and Shop\Business\.
-            string DataBasename, fileSQLPath, fileCSharpPathQ ,fileASPNETPath,fileHTMLPath,fileJAVASCRIPTPath ;
+            string DataBasename, fileSQLPath, fileCSharpPath ,fileASPNETPath,fileHTMLPath,fileJAVASCRIPTPath ;
                         string SYSPath;
                         string CALPath;
 
@@ -57,7 +57,7 @@ namespace GenBLLayer
                 DataBasename = connection.Database;
                 SYSPath = DataBasename + "\\SYSTEM\\";
                 fileSQLPath = DataBasename + "\\SQL\\";
-                fileCSharpPathQ = DataBasename + "\\Business\\";
+                fileCSharpPath = DataBasename + "\\Business\\";
                 fileASPNETPath = DataBasename + "\\ASPNET\\";
                 fileHTMLPath = DataBasename + "\\HTML\\";
                 fileJAVASCRIPTPath = DataBasename + "\\JAVASCRIPT\\";
@@ -94,7 +94,7 @@ namespace GenBLLayer
                 // system files, and deleteStore is not called.
                 if (tables.Count > 0)
                 {
-                   Utility.CreateSubDirectory(fileCSharpPathQ,true);
+                   Utility.CreateSubDirectory(fileCSharpPath,true);
                     Utility.CreateSubDirectory(fileSQLPath, true);
                     Utility.CreateSubDirectory(fileASPNETPath, true);
                     Utility.CreateSubDirectory(fileHTMLPath, true);
@@ -137,7 +137,7 @@ namespace GenBLLayer
                                     // page code into ASPNET, with no SQL scripts.
                                     case 2:
                                         //C#
-                                        CsGenerator.CreatBLCalssMy(table, targetNamespace, fileCSharpPathQ, cutprefix);//直接编译形式
+                                        CsGenerator.CreatBLCalssMy(table, targetNamespace, fileCSharpPath, cutprefix);//直接编译形式
                                         CsGenASPNET.CreatBLCalssMyASPNET(table, targetNamespace, fileASPNETPath, cutprefix);
                                         break;
                                     // Type 3 writes everything type 1 does plus the UpdateList and
@@ -162,7 +162,7 @@ namespace GenBLLayer
                                         SqlGenerator.CreateSelectAll_ID_StoredProcedure(table, grantLoginName, storedProcedurePrefix, fileSQLPath, createMultipleFiles,cutprefix);
                                         SqlGenerator.CreateSelectByStoredProcedures(table, grantLoginName, storedProcedurePrefix, fileSQLPath, createMultipleFiles,cutprefix);
                                         //C#
-                                        CsGenerator.CreatBLCalssMy(table, targetNamespace, fileCSharpPathQ, cutprefix);//直接编译形式
+                                        CsGenerator.CreatBLCalssMy(table, targetNamespace, fileCSharpPath, cutprefix);//直接编译形式
                                         CsGenASPNET.CreatBLCalssMyASPNET(table, targetNamespace, fileASPNETPath, cutprefix);
                                         CsGenHTML.CreatInterfaceHTML(table, targetNamespace, fileHTMLPath, cutprefix);
                                         CsJAVASCRIPT.CreatInterfaceJS(table, targetNamespace, fileJAVASCRIPTPath, cutprefix);
