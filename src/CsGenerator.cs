@@ -207,7 +207,7 @@ using Microsoft.Practices.EnterpriseLibrary.Data;".Replace("\r\n", "\n"));
                 //---------------------------------------------
                 count = 0;
                 // The SET list uses the same included-column rule as the INSERT.
-                string stQuery_Update = "protected const string st_" + TableName + "_Update =\"UPDATE " + table.Name + " SET " + ""; ;
+                string stQuery_Update = "protected const string st_" + TableName + "_Update =\"UPDATE " + table.Name + " SET ";
                 foreach (Column column in table.Columns)
                 {
                     if (!column.IsIdentity && !column.IsRowGuidCol)
