@@ -9,9 +9,10 @@ using Xunit;
 namespace GenBLLayer.Tests
 {
     /// <summary>
-    /// The mends in the first commit's generators, seen through Generator.Generate.
+    /// The SYSTEM files and calendar page that every run writes, and the state that must not carry
+    /// from one table to the next, seen through Generator.Generate.
     /// </summary>
-    public class MendTests
+    public class SystemFilesAndTableStateTests
     {
         [Fact]
         public void EveryRunWritesSystemFilesThatCompileAndTheCalendarPage()
